@@ -1,0 +1,75 @@
+using System;
+
+namespace secRMMParsing
+{
+    public class secRMMEventMDMApplicationUnInstalled : secRMMEventBaseClass
+    {
+        // CONSTANTS SPECIFIC TO THIS TYPE OF EVENT
+        private const int m_intLineForSourceFile = 3;
+        private const int m_intLineForUser = 4;
+		private const int m_intLineForAdditionalEventInfo = 5;
+        public const string m_stringEventName = "APP UNINSTALLED";
+        private const string m_stringAdditionalEventInfoTag = "Additional Event Info: ";
+
+        // CONSTRUCTOR.  ONLY TO BE USED WITH THE ADDNEW() METHOD OF THE CONTAINER CLASS
+        public secRMMEventMDMApplicationUnInstalled(long longInstanceId_in, DateTime DateTimeGenerated_in, string stringMachineName_in, string stringMessage_in)
+            : base(longInstanceId_in, DateTimeGenerated_in, stringMachineName_in, stringMessage_in, m_stringEventName)
+        {
+            // NOTE THAT THE FIELDS OF THE MESSAGE HAVE ALL BEEN SPLIT INTO AN ARRAY.
+        }
+
+        // FUNCTIONS REQUIRED BY THE INTERFACE
+
+        // Process_Type_Specific_Data
+        public override void AddUnCommonData()
+        {
+			string stringAdditionalData = "";
+
+			ProcessUserData(m_ArrayOfMessageLines[4]);
+			ProcessDeviceData(m_ArrayOfMessageLines[1]);
+			ProcessFilesData("", m_ArrayOfMessageLines[3]);
+			ProcessProgramData("");
+			ProcessMessageData("");
+			ProcessPropertyAndConfigurationData("", "", "", "", "", "");
+			stringAdditionalData = PreProcessAdditionalInfoData(m_intLineForAdditionalEventInfo, m_stringAdditionalEventInfoTag);
+			ProcessAdditionalInfoData(stringAdditionalData);
+		}
+
+        // Function for indicating whether or not this event suports the specified column
+        public override bool SupportsColumn(int intColumnNumber_in)
+        {
+			bool blnTemp = true;
+
+			// Check the common stuff
+			bool blnResult = SupportsColumnCommon(intColumnNumber_in);
+
+			if( blnResult == false )
+			{	// The column number was not one of the common wrappers for secRMM and secRMMActivity
+				switch((FieldOffset)intColumnNumber_in)
+				{	case FieldOffset.User:
+					case FieldOffset.UserSID:
+                    case FieldOffset.Drive:
+                    case FieldOffset.Volume:
+                    case FieldOffset.DeviceDescription:
+					case FieldOffset.SerialNumber:
+					case FieldOffset.Model:
+					case FieldOffset.InternalID:
+                    case FieldOffset.TargetFile:
+			        case FieldOffset.SourceFile:
+			        case FieldOffset.SourceFileSize:
+			        case FieldOffset.SourceFileLastWrite:
+					case FieldOffset.ProgramName:
+					case FieldOffset.ProgramPID:
+					case FieldOffset.AdditionalProgramInfo:
+						blnTemp = true;
+						break;
+					default:
+						blnTemp = false;
+						break;
+				}
+			}
+
+			return blnTemp;
+		}
+    }
+}
