@@ -6,6 +6,7 @@ namespace secRMMParsing
     {
         #region constants
         
+        public const long m_longEventCode = 508;
         private const int m_intLineForUser = 3;
         private const int m_intLineForAdditionalEventInfo = 4;
         public const string m_stringEventName = "INTERNAL ID AUTHORIZATION";

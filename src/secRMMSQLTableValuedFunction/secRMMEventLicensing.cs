@@ -6,6 +6,8 @@ namespace secRMMParsing
     {
         #region constants
         
+        public const long m_longEventCode = 600;
+        private const int m_intLineForMessage = 1;
         public const string m_stringEventName = "LICENSING";
 
         #endregion constants

@@ -6,6 +6,7 @@ namespace secRMMParsing
     {
         #region constants
         
+        public const long m_longEventCode = 403;
         private const int m_intLineForUser = 3;
         public const string m_stringEventName = "OFFLINE";
 

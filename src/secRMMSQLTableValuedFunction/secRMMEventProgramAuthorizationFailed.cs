@@ -6,6 +6,7 @@ namespace secRMMParsing
     {
         #region constants
         
+        public const long m_longEventCode = 501;
         private const int m_intLineForTargetFile = 3;
         private const int m_intLineForSourceFile = 4; 
         private const int m_intLineForUser = 5;

@@ -6,6 +6,7 @@ namespace secRMMParsing
     {
         #region constants
         
+        public const long m_longEventCode = 800;
         private const int m_intLineForMessage = 1;
         private const int m_intLineForUser = 2;
         private const int m_intLineForProgram = 3;

@@ -5,6 +5,7 @@ namespace secRMMParsing
     public class secRMMEventSetProperty : secRMMEventBaseClass
     {
         #region "Private members"
+        public const long m_longEventCode = 700;
         private const int m_intLineForUser = 1;
         private const int m_intLineForPropertyAction = 2;
         private const int m_intLineForPropertyName = 3;
@@ -144,6 +145,7 @@ namespace secRMMParsing
     public class secRMMEventSourceDirectoryAuthorizationFailed : secRMMEventBaseClass
     {
         #region "Private members"
+        public const long m_longEventCode = 504;
         private const int m_intLineForTargetFile = 3;
         private const int m_intLineForSourceFile = 4;
         private const int m_intLineForUser = 5;
@@ -206,6 +208,7 @@ namespace secRMMParsing
     public class secRMMEventSourceFileExtensionAuthorizationFailed : secRMMEventBaseClass
     {
         #region "Private members"
+        public const long m_longEventCode = 505;
         private const int m_intLineForTargetFile = 3;
         private const int m_intLineForSourceFile = 4;
         private const int m_intLineForUser = 5;
@@ -269,6 +272,7 @@ namespace secRMMParsing
     public class secRMMEventUnknownSourceFailed : secRMMEventBaseClass
     {
         #region "Private members"
+        public const long m_longEventCode = 503;
         private const int m_intLineForTargetFile = 3;
         private const int m_intLineForSourceFile = 4;
         private const int m_intLineForUser = 5;
@@ -338,6 +342,7 @@ namespace secRMMParsing
     public class secRMMEventUserIdAuthorizationFailedOnline : secRMMEventBaseClass
     {
         #region "Private members"
+        public const long m_longEventCode = 509;
         private const int m_intLineForUser = 3;
         private const int m_intLineForAdditionalEventInfo = 4;
 
@@ -400,6 +405,7 @@ namespace secRMMParsing
     public class secRMMEventUserAuthorizationFailed : secRMMEventBaseClass
     {
         #region "Private members"
+        public const long m_longEventCode = 500;
         private const int m_intLineForTargetFile = 3;
         private const int m_intLineForSourceFile = 4;
         private const int m_intLineForUser = 5;
@@ -463,6 +469,7 @@ namespace secRMMParsing
     public class secRMMEventWriteCompleted : secRMMEventBaseClass
     {
         #region "Private members"
+        public const long m_longEventCode = 402;
         private const int m_intLineForTargetFile = 3;
         private const int m_intLineForSourceFile = 4;
         private const int m_intLineForUser = 5;
@@ -528,6 +535,7 @@ namespace secRMMParsing
     public class secRMMEventWriteStart : secRMMEventBaseClass
     {
         #region "Private members"
+        public const long m_longEventCode = 401;
         private const int m_intLineForTargetFile = 3;
         private const int m_intLineForSourceFile = 4;
         private const int m_intLineForUser = 5;
@@ -590,6 +598,7 @@ namespace secRMMParsing
     public class secRMMEventBlockProgramsOnDevice : secRMMEventBaseClass
     {
         #region "Private members"
+        public const long m_longEventCode = 514;
         private const int m_intLineForUser = 3;
         private const int m_intLineForProgram = 4;
 
@@ -659,6 +668,7 @@ namespace secRMMParsing
     public class secRMMEventConfiguration : secRMMEventBaseClass
     {
         #region "Private members"
+        public const long m_longEventCode = 701;
         private const int m_intLineForUser = 1;
         private const int m_intLineForConfigurationAction = 2;
         private const int m_intLineForConfigurationName = 3;

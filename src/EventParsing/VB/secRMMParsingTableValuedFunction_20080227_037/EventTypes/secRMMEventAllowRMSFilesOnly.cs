@@ -5,6 +5,7 @@ namespace secRMMParsing
     public class secRMMEventAllowRMSFilesOnly : secRMMEventBaseClass
     {
         // CONSTANTS SPECIFIC TO THIS TYPE OF EVENT
+        public const long m_longEventCode = 515;
         private const int m_intLineForTargetFile = 3;
         private const int m_intLineForSourceFile = 4;
         private const int m_intLineForUser = 5;

@@ -5,6 +5,7 @@ namespace secRMMParsing
     public class secRMMEventMDMApplicationInstalled : secRMMEventBaseClass
     {
         // CONSTANTS SPECIFIC TO THIS TYPE OF EVENT
+        public const long m_longEventCode = 900;
         private const int m_intLineForSourceFile = 3;
         private const int m_intLineForUser = 4;
 		private const int m_intLineForAdditionalEventInfo = 5;

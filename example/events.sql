@@ -1,0 +1,6 @@
+-- Sample events for the example, one a source (see README.md).
+INSERT INTO secRMMTable VALUES (401, '2026-12-01 09:30:00', 'PC-STANDALONE', E'secRMM: WRITE STARTED\nDrive: F:, Volume: 128MB, Desc: DataTraveler 2.0, SerialNumber: 32PAN18JZ8Q, Model: USB DISK 2.0, InternalID: USBSTOR\\DISK&VEN_KINGSTON\nStatus: Allowed\nTarget File: F:\\report.docx\nSource File(s): C:\\Users\\alice\\report.docx, Size: 1024, LastWriteTime: 12/01/2026 09:29:00\nUser: CONTOSO\\alice, SID: S-1-5-21-1001\nProgram: C:\\Windows\\explorer.exe, PID: 4242');
+INSERT INTO AdtServer.dvAll5 VALUES (400, '2026-12-01 09:31:00', 'PC-AC', E'secRMM: DEVICE ONLINE\nDrive: G:, Volume: STICK, Desc: Cruzer, SerialNumber: 4C5300, Model: Cruzer Blade, InternalID: USBSTOR\\DISK&VEN_SANDISK\nStatus: Allowed\nUser: CONTOSO\\bob, SID: S-1-5-21-1002');
+INSERT INTO vEventLoggingComputer VALUES (1, 'PC-DW');
+INSERT INTO Event.vEventDetail VALUES (1, E'secRMM: SERIAL # AUTHORIZATION\nDrive: H:, Volume: DISK, Desc: Generic, SerialNumber: 000111, Model: Flash Disk, InternalID: USBSTOR\\DISK&VEN_GENERIC\nStatus: Denied\nUser: CONTOSO\\carol, SID: S-1-5-21-1003\nAdditional Event Info: not on the list');
+INSERT INTO Event.vEvent VALUES (507, '2026-12-01 09:32:00', 1, 1);
