@@ -8,9 +8,14 @@ using static EventMessages;
 // The secRMMParsing classes as a library: CreateEventRecord, Output, and the rules that split a message.
 public class ParsingTests
 {
+    static secRMMEventBaseClass Create(long longEventId_in, string stringMessage_in)
+    {
+        return secRMMEventBaseClass.CreateEventRecord(longEventId_in, m_DateTimeGenerated, "PC-1", stringMessage_in);
+    }
+
     static List<string> Parse(long longEventId_in, string stringMessage_in)
     {
-        return secRMMEventBaseClass.CreateEventRecord(longEventId_in, m_DateTimeGenerated, "PC-1", stringMessage_in).ListColumValues;
+        return Create(longEventId_in, stringMessage_in).ListColumValues;
     }
 
     static string Columns(List<string> listColumnValues_in, int intFirst_in, int intCount_in)
@@ -54,7 +59,7 @@ public class ParsingTests
     {
         string stringMessage = Write(m_stringSource, m_stringProgram, "Message line", "Additional Event Info: none");
 
-        secRMMEventBaseClass sreb = secRMMEventBaseClass.CreateEventRecord(longEventId_in, m_DateTimeGenerated, "PC-1", stringMessage);
+        secRMMEventBaseClass sreb = Create(longEventId_in, stringMessage);
 
         Assert.Equal(stringClassName_in, sreb.GetClassName());
         Assert.Equal(25, sreb.ListColumValues.Count);
@@ -66,7 +71,7 @@ public class ParsingTests
     [InlineData(814)]
     public void CreateEventRecordGivesNullForAnIdOutsideTheList(long longEventId_in)
     {
-        Assert.Null(secRMMEventBaseClass.CreateEventRecord(longEventId_in, m_DateTimeGenerated, "PC-1", Write(m_stringSource, m_stringProgram)));
+        Assert.Null(Create(longEventId_in, Write(m_stringSource, m_stringProgram)));
     }
 
     [Theory]
@@ -74,7 +79,7 @@ public class ParsingTests
     [InlineData("OnlyRelevantColumns", "ONLINE,12/01/2026 09:30:00,PC-1,CONTOSO\\alice,S-1-5-21-1001,F:,128MB,DataTraveler 2.0,32PAN18JZ8Q,USB DISK 2.0,USBSTOR\\DISK&VEN_KINGSTON")]
     public void OutputCsvJoinsTheColumns(string stringColumns_in, string stringExpected_in)
     {
-        secRMMEventBaseClass sreb = secRMMEventBaseClass.CreateEventRecord(400, m_DateTimeGenerated, "PC-1", Online(m_stringUser, ""));
+        secRMMEventBaseClass sreb = Create(400, Online(m_stringUser, ""));
 
         Assert.Equal(stringExpected_in, sreb.Output(stringColumns_in, "CSV"));
     }
@@ -90,7 +95,7 @@ public class ParsingTests
         "<tr><td>InternalID</td><td>USBSTOR\\DISK&amp;VEN_KINGSTON</td></tr>\n", 14)]
     public void OutputXmlAndHtmlNameAndEscapeEachColumn(string stringFormat_in, string stringColumns_in, string stringStart_in, string stringPart_in, int intLines_in)
     {
-        secRMMEventBaseClass sreb = secRMMEventBaseClass.CreateEventRecord(400, m_DateTimeGenerated, "PC-1", Online(m_stringUser, ""));
+        secRMMEventBaseClass sreb = Create(400, Online(m_stringUser, ""));
 
         string stringOutput = sreb.Output(stringColumns_in, stringFormat_in);
 
