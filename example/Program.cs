@@ -2,7 +2,8 @@
 //   SELECT * FROM dbo.secRMMSQLTableValuedFunction('Standalone', 0)
 // usage: example <database name> <convert to local: true|false> [csv|xml|html <AllColumns|OnlyRelevantColumns>]
 // With two arguments it prints one line a row, the columns of TableDefinition separated by '|';
-// with a format and a column choice it prints Output of each event read instead.
+// with a format and a column choice it prints Output of each event read instead, one event a line
+// for csv; an event that cannot be parsed is left out.
 using System;
 using System.Data.SqlTypes;
 using System.Reflection;
@@ -21,10 +22,18 @@ class Program
         {
             if (args.Length >= 4)
             {
-                secRMMEventBaseClass sreb = secRMMEventBaseClass.CreateEventRecord((int)sre.EventId, (DateTime)sre.CreationDateTime, (string)sre.EventMachine, (string)sre.String01);
+                secRMMEventBaseClass sreb = null;
+                try
+                {
+                    sreb = secRMMEventBaseClass.CreateEventRecord((int)sre.EventId, (DateTime)sre.CreationDateTime, (string)sre.EventMachine, (string)sre.String01);
+                }
+                catch (Exception)
+                {
+                    // As ProcessEventRecord: an event that cannot be parsed is no event.
+                }
                 if (sreb != null)
                 {
-                    Console.Write(sreb.Output(args[3], args[2]));
+                    Console.WriteLine(sreb.Output(args[3], args[2]).TrimEnd('\n'));
                 }
             }
             else
