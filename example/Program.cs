@@ -2,8 +2,8 @@
 //   SELECT * FROM dbo.secRMMSQLTableValuedFunction('Standalone', 0)
 // usage: example <database name> <convert to local: true|false> [csv|xml|html <AllColumns|OnlyRelevantColumns>]
 // With two arguments it prints one line a row, the columns of TableDefinition separated by '|';
-// with a format and a column choice it prints Output of each event read instead, one event a line
-// for csv; an event that cannot be parsed is left out.
+// with a format and a column choice it prints Output of each event that ProcessEventRecord
+// makes, one event a line for csv; an event that cannot be parsed is left out.
 using System;
 using System.Data.SqlTypes;
 using System.Reflection;
@@ -17,20 +17,14 @@ class Program
         MethodInfo methodinfoInit = typeof(secRMMSQLTableValuedFunction).GetMethod("InitMethod");
         SqlFunctionAttribute sqlfunctionattribute = methodinfoInit.GetCustomAttribute<SqlFunctionAttribute>();
         MethodInfo methodinfoFillRow = typeof(secRMMSQLTableValuedFunction).GetMethod(sqlfunctionattribute.FillRowMethodName);
+        // The function's own call of CreateEventRecord: an event that cannot be parsed is no event (null).
+        MethodInfo methodinfoProcess = typeof(secRMMSQLTableValuedFunction).GetMethod("ProcessEventRecord", BindingFlags.NonPublic | BindingFlags.Static);
 
         foreach (secRMMSQLTableValuedFunction.secRMMEvent sre in secRMMSQLTableValuedFunction.InitMethod(args[0], bool.Parse(args[1])))
         {
             if (args.Length >= 4)
             {
-                secRMMEventBaseClass sreb = null;
-                try
-                {
-                    sreb = secRMMEventBaseClass.CreateEventRecord((int)sre.EventId, (DateTime)sre.CreationDateTime, (string)sre.EventMachine, (string)sre.String01);
-                }
-                catch (Exception)
-                {
-                    // As ProcessEventRecord: an event that cannot be parsed is no event.
-                }
+                secRMMEventBaseClass sreb = (secRMMEventBaseClass)methodinfoProcess.Invoke(null, new object[] { (long)(int)sre.EventId, (DateTime)sre.CreationDateTime, (string)sre.EventMachine, (string)sre.String01 });
                 if (sreb != null)
                 {
                     Console.WriteLine(sreb.Output(args[3], args[2]).TrimEnd('\n'));
