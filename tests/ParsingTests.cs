@@ -75,11 +75,12 @@ public class ParsingTests
     }
 
     [Theory]
-    [InlineData("AllColumns", "ONLINE,12/01/2026 09:30:00,PC-1,CONTOSO\\alice,S-1-5-21-1001,F:,128MB,DataTraveler 2.0,32PAN18JZ8Q,USB DISK 2.0,USBSTOR\\DISK&VEN_KINGSTON,,,,,,,,,,,,,,")]
-    [InlineData("OnlyRelevantColumns", "ONLINE,12/01/2026 09:30:00,PC-1,CONTOSO\\alice,S-1-5-21-1001,F:,128MB,DataTraveler 2.0,32PAN18JZ8Q,USB DISK 2.0,USBSTOR\\DISK&VEN_KINGSTON")]
-    public void OutputCsvJoinsTheColumns(string stringColumns_in, string stringExpected_in)
+    [InlineData("AllColumns", "", "ONLINE,12/01/2026 09:30:00,PC-1,CONTOSO\\alice,S-1-5-21-1001,F:,128MB,DataTraveler 2.0,32PAN18JZ8Q,USB DISK 2.0,USBSTOR\\DISK&VEN_KINGSTON,,,,,,,,,,,,,,")]
+    [InlineData("OnlyRelevantColumns", "", "ONLINE,12/01/2026 09:30:00,PC-1,CONTOSO\\alice,S-1-5-21-1001,F:,128MB,DataTraveler 2.0,32PAN18JZ8Q,USB DISK 2.0,USBSTOR\\DISK&VEN_KINGSTON")]
+    [InlineData("AllColumns", "Additional SmartPhone Info: \"iPhone\" 15, 128GB", "ONLINE,12/01/2026 09:30:00,PC-1,CONTOSO\\alice,S-1-5-21-1001,F:,128MB,DataTraveler 2.0,32PAN18JZ8Q,USB DISK 2.0,USBSTOR\\DISK&VEN_KINGSTON,,,,,,,,,,,,,,\" \"\"iPhone\"\" 15, 128GB\"")]
+    public void OutputCsvJoinsTheColumnsAndQuotesAValueWithASeparator(string stringColumns_in, string stringAdditionalInfo_in, string stringExpected_in)
     {
-        secRMMEventBaseClass sreb = Create(400, Online(m_stringUser, ""));
+        secRMMEventBaseClass sreb = Create(400, Online(m_stringUser, stringAdditionalInfo_in));
 
         Assert.Equal(stringExpected_in, sreb.Output(stringColumns_in, "CSV"));
     }
@@ -102,6 +103,31 @@ public class ParsingTests
         Assert.StartsWith(stringStart_in, stringOutput);
         Assert.Contains(stringPart_in, stringOutput);
         Assert.Equal(intLines_in, stringOutput.Split('\n').Length - 1);
+    }
+
+    [Theory]
+    [InlineData(500, "Authorized Users List: CONTOSO\\bob")]
+    [InlineData(501, "Authorized Programs List: C:\\Windows\\notepad.exe")]
+    [InlineData(502, "Authorized Serial Numbers List: 000111")]
+    [InlineData(504, "Authorized Source Directories List: C:\\Public")]
+    [InlineData(505, "Authorized File Extensions List: .txt")]
+    [InlineData(506, "Authorized Internal IDs List: USBSTOR\\Y")]
+    [InlineData(511, "Authorized Serial Numbers List: 000111")]
+    [InlineData(513, "Encrypt the device with BitLocker")]
+    [InlineData(515, "Only RMS protected files")]
+    public void OnlyRelevantColumnsKeepTheMessageLineThatAFailedWriteCarries(long longEventId_in, string stringMessageLine_in)
+    {
+        string stringOutput = Create(longEventId_in, Write(m_stringSource, m_stringProgram, stringMessageLine_in)).Output("OnlyRelevantColumns", "csv");
+
+        Assert.Contains(",C:\\Windows\\explorer.exe,4242," + stringMessageLine_in, stringOutput);
+    }
+
+    [Fact]
+    public void OnlyRelevantColumnsOfASafeCopyEventKeepItsUserAndProgram()
+    {
+        string stringOutput = Create(800, Lines("secRMM: SAFECOPY", "Copy done", m_stringUser, m_stringProgram)).Output("OnlyRelevantColumns", "csv");
+
+        Assert.Equal("SAFECOPY,12/01/2026 09:30:00,PC-1,CONTOSO\\alice,S-1-5-21-1001,C:\\Windows\\explorer.exe,4242,Copy done", stringOutput);
     }
 
     [Theory]

@@ -50,7 +50,7 @@ namespace secRMMParsing
                 m_stringAdditionalEventInfoTag, StringComparison.CurrentCultureIgnoreCase) != -1))
             {
                 stringAdditionalEventInfo = m_ArrayOfMessageLines[m_intLineForAdditionalEventInfo].Replace(
-                    m_stringAdditionalEventInfoTag, "");
+                    m_stringAdditionalEventInfoTag, "", StringComparison.CurrentCultureIgnoreCase);
             }
 
             ProcessAdditionalInfoData(stringAdditionalEventInfo);

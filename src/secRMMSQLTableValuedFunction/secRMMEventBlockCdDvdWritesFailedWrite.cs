@@ -12,6 +12,7 @@ namespace secRMMParsing
         private const int m_intLineForUser = 5;
         private const int m_intLineForProgram = 6;
         private const int m_intLineForAuthorizedSerialNumbersList = 7;
+        private const int m_intLineForAdditionalEventInfo = 8;
         public const string m_stringEventName = "BLOCK CD/DVD WRITES ACTIVE";
 
         private const string m_stringAdditionalEventInfoTag = "Additional CD/DVD Info: ";
@@ -60,7 +61,7 @@ namespace secRMMParsing
             ProcessMessageData(m_ArrayOfMessageLines[m_intLineForAuthorizedSerialNumbersList]);
             
             ProcessPropertyAndConfigurationData("", "", "", "", "", "");
-            ProcessAdditionalInfoData("");
+            ProcessAdditionalInfoData(PreProcessAdditionalInfoData(m_intLineForAdditionalEventInfo, m_stringAdditionalEventInfoTag));
         }
 
         /// <summary>
@@ -96,6 +97,7 @@ namespace secRMMParsing
                     case FieldOffset.SourceFileLastWrite:
                     case FieldOffset.ProgramName:
                     case FieldOffset.ProgramPID:
+                    case FieldOffset.Message:
                     case FieldOffset.AdditionalProgramInfo: 
                         bSupportsColumn = true;
                         break;

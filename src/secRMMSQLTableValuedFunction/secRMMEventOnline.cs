@@ -55,7 +55,7 @@ namespace secRMMParsing
                 {
                     //SmartPhone line found
                     stringAdditionalInfo = m_ArrayOfMessageLines[m_intLineForAdditionalInfo].Replace(
-                        m_stringAdditionalSmartPhoneInfoPrefix, "");
+                        m_stringAdditionalSmartPhoneInfoPrefix, "", StringComparison.CurrentCultureIgnoreCase);
                 }
                 else if (m_ArrayOfMessageLines[m_intLineForAdditionalInfo].IndexOf(m_stringAdditionalBitLockerInfo, StringComparison.CurrentCultureIgnoreCase) != -1)
                 {

@@ -92,6 +92,7 @@ namespace secRMMParsing
                     case FieldOffset.SourceFileLastWrite:
                     case FieldOffset.ProgramName:
                     case FieldOffset.ProgramPID:
+                    case FieldOffset.Message:
                         bSupportsColumn = true;
                         break;
 

@@ -69,6 +69,10 @@ namespace secRMMParsing
             {
                 switch ((FieldOffset) intColumnNumber_in)
                 {
+                    case FieldOffset.User:
+                    case FieldOffset.UserSID:
+                    case FieldOffset.ProgramName:
+                    case FieldOffset.ProgramPID:
                     case FieldOffset.Message:
                         bSupportsColumn = true;
                         break;

@@ -93,6 +93,7 @@ namespace secRMMParsing
                     case FieldOffset.SourceFileLastWrite:
                     case FieldOffset.ProgramName:
                     case FieldOffset.ProgramPID:
+                    case FieldOffset.Message:
                     case FieldOffset.AdditionalProgramInfo:
                         bSupportsColumn = true;
                         break;

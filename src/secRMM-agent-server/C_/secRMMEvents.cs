@@ -194,6 +194,7 @@ namespace secRMMParsing
                     case FieldOffset.SourceFileLastWrite:
                     case FieldOffset.ProgramName:
                     case FieldOffset.ProgramPID:
+                    case FieldOffset.Message:
                     case FieldOffset.AdditionalProgramInfo:
                         boolReturnValue = true;
                         break;
@@ -257,6 +258,7 @@ namespace secRMMParsing
                     case FieldOffset.SourceFileLastWrite:
                     case FieldOffset.ProgramName:
                     case FieldOffset.ProgramPID:
+                    case FieldOffset.Message:
                     case FieldOffset.AdditionalProgramInfo:
                         boolReturnValue = true;
                         break;
@@ -368,7 +370,7 @@ namespace secRMMParsing
             ProcessPropertyAndConfigurationData("", "", "", "", "", "");
             if ((m_ArrayOfMessageLines.Length >= 5) && (m_ArrayOfMessageLines[m_intLineForAdditionalEventInfo].IndexOf(m_stringAdditionalEventInfoTag, StringComparison.CurrentCultureIgnoreCase) != -1))
             {
-                stringAdditionalEventInfo = m_ArrayOfMessageLines[m_intLineForAdditionalEventInfo].Replace(m_stringAdditionalEventInfoTag, "");
+                stringAdditionalEventInfo = m_ArrayOfMessageLines[m_intLineForAdditionalEventInfo].Replace(m_stringAdditionalEventInfoTag, "", StringComparison.CurrentCultureIgnoreCase);
             }
             
             ProcessAdditionalInfoData(stringAdditionalEventInfo);
@@ -454,6 +456,7 @@ namespace secRMMParsing
                     case FieldOffset.SourceFileLastWrite:
                     case FieldOffset.ProgramName:
                     case FieldOffset.ProgramPID:
+                    case FieldOffset.Message:
                     case FieldOffset.AdditionalProgramInfo:
                         boolReturnValue = true;
                         break;

@@ -11,6 +11,7 @@ namespace secRMMParsing
         private const int m_intLineForUser = 5;
         private const int m_intLineForProgram = 6;
         private const int m_intLineForMessageData = 7;
+        private const int m_intLineForAdditionalEventInfo = 8;
         public const string m_stringEventName = "ALLOW RMS FILES ONLY ACTIVE";
         private const string m_stringAdditionalEventInfoTag = "Additional Event Info: ";
 
@@ -32,7 +33,7 @@ namespace secRMMParsing
 			ProcessProgramData(m_ArrayOfMessageLines[6]);
 			ProcessMessageData(m_ArrayOfMessageLines[7]);
 			ProcessPropertyAndConfigurationData("", "", "", "", "", "");
-			ProcessAdditionalInfoData("");
+			ProcessAdditionalInfoData(PreProcessAdditionalInfoData(m_intLineForAdditionalEventInfo, m_stringAdditionalEventInfoTag));
 		}
 
         // Function for indicating whether or not this event suports the specified column
@@ -60,6 +61,7 @@ namespace secRMMParsing
 			        case FieldOffset.SourceFileLastWrite:
 					case FieldOffset.ProgramName:
 					case FieldOffset.ProgramPID:
+					case FieldOffset.Message:
 					case FieldOffset.AdditionalProgramInfo:
 						blnTemp = true;
 						break;

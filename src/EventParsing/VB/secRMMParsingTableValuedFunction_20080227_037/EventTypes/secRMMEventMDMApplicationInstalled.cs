@@ -55,12 +55,9 @@ namespace secRMMParsing
 					case FieldOffset.SerialNumber:
 					case FieldOffset.Model:
 					case FieldOffset.InternalID:
-                    case FieldOffset.TargetFile:
 			        case FieldOffset.SourceFile:
 			        case FieldOffset.SourceFileSize:
 			        case FieldOffset.SourceFileLastWrite:
-					case FieldOffset.ProgramName:
-					case FieldOffset.ProgramPID:
 					case FieldOffset.AdditionalProgramInfo:
 						blnTemp = true;
 						break;

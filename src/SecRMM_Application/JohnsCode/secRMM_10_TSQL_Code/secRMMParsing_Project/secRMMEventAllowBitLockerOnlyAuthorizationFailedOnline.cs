@@ -25,7 +25,7 @@ namespace secRMMParsing
             {
                 if (this.m_ArrayOfMessageLines[4].IndexOf(m_stringAdditionalEventInfoTag, StringComparison.CurrentCultureIgnoreCase) != -1)
                 {
-                    stringData = this.m_ArrayOfMessageLines[4].Replace(m_stringAdditionalEventInfoTag, "");
+                    stringData = this.m_ArrayOfMessageLines[4].Replace(m_stringAdditionalEventInfoTag, "", StringComparison.CurrentCultureIgnoreCase);
                 }
             }
             this.ProcessAdditionalInfoData(stringData);

@@ -302,7 +302,7 @@ namespace secRMMParsing
                 stringVolume = m.Groups[intReadIndex++].ToString();
                 if (stringVolume.Trim().EndsWith(","))
                 {//volume name may contain a comma (',')
-                    stringVolume = stringVolume.Trim().Substring(0, stringVolume.Length - 1);
+                    stringVolume = stringVolume.Trim().Substring(0, stringVolume.Trim().Length - 1);
                 }
                 stringDescription = m.Groups[intReadIndex++].ToString();
                 stringSerialNumber = m.Groups[intReadIndex++].ToString();
@@ -319,7 +319,7 @@ namespace secRMMParsing
                     stringVolume = m.Groups[intReadIndex++].ToString();
                     if (stringVolume.Trim().EndsWith(","))
                     {//volume name may contain a comma (',')
-                        stringVolume = stringVolume.Trim().Substring(0, stringVolume.Length - 1);
+                        stringVolume = stringVolume.Trim().Substring(0, stringVolume.Trim().Length - 1);
                     }
                     stringDescription = m.Groups[intReadIndex++].ToString();
                     stringSerialNumber = m.Groups[intReadIndex++].ToString();
@@ -336,7 +336,7 @@ namespace secRMMParsing
                         stringVolume = m.Groups[intReadIndex++].ToString();
                         if (stringVolume.Trim().EndsWith(","))
                         {//volume name may contain a comma (',')
-                            stringVolume = stringVolume.Trim().Substring(0, stringVolume.Length - 1);
+                            stringVolume = stringVolume.Trim().Substring(0, stringVolume.Trim().Length - 1);
                         }
                         stringDescription = m.Groups[intReadIndex++].ToString();
                         stringSerialNumber = m.Groups[intReadIndex++].ToString();
@@ -456,7 +456,7 @@ namespace secRMMParsing
             {
                 if (this.m_ArrayOfMessageLines[intLineForAdditionalEventInfo_in].IndexOf(stringAdditionalEventInfoTag_in, StringComparison.CurrentCultureIgnoreCase) != -1)
                 {
-                    stringData = this.m_ArrayOfMessageLines[intLineForAdditionalEventInfo_in].Replace(stringAdditionalEventInfoTag_in, "");
+                    stringData = this.m_ArrayOfMessageLines[intLineForAdditionalEventInfo_in].Replace(stringAdditionalEventInfoTag_in, "", StringComparison.CurrentCultureIgnoreCase);
                 }
                 for (int i = intLineForAdditionalEventInfo_in+1; i < this.m_ArrayOfMessageLines.Length; i++)
                 {
@@ -546,6 +546,10 @@ namespace secRMMParsing
             if (m_StringBuilder.Length != 0)
             {//need to add seperator
                 m_StringBuilder.Append(",");
+            }
+            if (stringColumnValue_in.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) != -1)
+            {//quote a value that holds a seperator, a quote or a line break
+                stringColumnValue_in = "\"" + stringColumnValue_in.Replace("\"", "\"\"") + "\"";
             }
             m_StringBuilder.AppendFormat("{0}", stringColumnValue_in);
         }
