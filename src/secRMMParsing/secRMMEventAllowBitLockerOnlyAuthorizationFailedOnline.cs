@@ -15,17 +15,17 @@ namespace secRMMParsing
         public override void AddUnCommonData()
         {
             string stringData = "";
-            this.ProcessUserData(this.m_ArrayOfMessageLines[3]);
-            this.ProcessDeviceData(this.m_ArrayOfMessageLines[1]);
+            this.ProcessUserData(this.m_ArrayOfMessageLines[m_intLineForUser]);
+            this.ProcessDeviceData(this.m_ArrayOfMessageLines[m_intLineForDevice]);
             this.ProcessFilesData("", "");
             this.ProcessProgramData("");
             this.ProcessMessageData("");
             this.ProcessPropertyAndConfigurationData("", "", "", "", "", "");
             if (this.m_ArrayOfMessageLines.Length >= 5)
             {
-                if (this.m_ArrayOfMessageLines[4].IndexOf(m_stringAdditionalEventInfoTag, StringComparison.CurrentCultureIgnoreCase) != -1)
+                if (this.m_ArrayOfMessageLines[m_intLineForAdditionalEventInfo].IndexOf(m_stringAdditionalEventInfoTag, StringComparison.CurrentCultureIgnoreCase) != -1)
                 {
-                    stringData = this.m_ArrayOfMessageLines[4].Replace(m_stringAdditionalEventInfoTag, "", StringComparison.CurrentCultureIgnoreCase);
+                    stringData = this.m_ArrayOfMessageLines[m_intLineForAdditionalEventInfo].Replace(m_stringAdditionalEventInfoTag, "", StringComparison.CurrentCultureIgnoreCase);
                 }
             }
             this.ProcessAdditionalInfoData(stringData);

@@ -27,11 +27,11 @@ namespace secRMMParsing
 		// Process_Type_Specific_Data
         public override void AddUnCommonData()
         {
-			ProcessUserData(m_ArrayOfMessageLines[5]);
-			ProcessDeviceData(m_ArrayOfMessageLines[1]);
-            ProcessFilesData(m_ArrayOfMessageLines[3], m_ArrayOfMessageLines[4]);
-			ProcessProgramData(m_ArrayOfMessageLines[6]);
-			ProcessMessageData(m_ArrayOfMessageLines[7]);
+			ProcessUserData(m_ArrayOfMessageLines[m_intLineForUser]);
+			ProcessDeviceData(m_ArrayOfMessageLines[m_intLineForDevice]);
+            ProcessFilesData(m_ArrayOfMessageLines[m_intLineForTargetFile], m_ArrayOfMessageLines[m_intLineForSourceFile]);
+			ProcessProgramData(m_ArrayOfMessageLines[m_intLineForProgram]);
+			ProcessMessageData(m_ArrayOfMessageLines[m_intLineForMessageData]);
 			ProcessPropertyAndConfigurationData("", "", "", "", "", "");
 			ProcessAdditionalInfoData(PreProcessAdditionalInfoData(m_intLineForAdditionalEventInfo, m_stringAdditionalEventInfoTag));
 		}

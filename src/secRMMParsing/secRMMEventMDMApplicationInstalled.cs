@@ -26,9 +26,9 @@ namespace secRMMParsing
         {
 			string stringAdditionalData = "";
 
-			ProcessUserData(m_ArrayOfMessageLines[4]);
-			ProcessDeviceData(m_ArrayOfMessageLines[1]);
-			ProcessFilesData("", m_ArrayOfMessageLines[3]);
+			ProcessUserData(m_ArrayOfMessageLines[m_intLineForUser]);
+			ProcessDeviceData(m_ArrayOfMessageLines[m_intLineForDevice]);
+			ProcessFilesData("", m_ArrayOfMessageLines[m_intLineForSourceFile]);
 			ProcessProgramData("");
 			ProcessMessageData("");
 			ProcessPropertyAndConfigurationData("", "", "", "", "", "");
