@@ -201,7 +201,7 @@ public class secRMMSQLTableValuedFunction
 
         secRMMEventBaseClass sreb = null;
 
-        EventId = (SqlInt32)sre.EventId;
+        EventId = sre.EventId;
 
         Event = null;
         Time = new SqlDateTime(DateTime.Now);
@@ -268,8 +268,7 @@ public class secRMMSQLTableValuedFunction
                     }
                     if (intIndex < lstUgly.Count)
                     {
-                        string strSID = GetValue(ref intIndex, lstUgly, 448);
-                        UserSID = new SqlChars(strSID);
+                        UserSID = new SqlChars(GetValue(ref intIndex, lstUgly, 448));
                     }
                     else
                     {

@@ -9,7 +9,7 @@ namespace secRMMParsing
         public const string m_stringEventName = "ALLOW BITLOCKER ONLY ACTIVE";
         private const string m_stringAdditionalEventInfoTag = "Additional Event Info: ";
         public secRMMEventAllowBitLockerOnlyAuthorizationFailedOnline(long longInstanceId_in, DateTime DateTimeGenerated_in, string stringMachineName_in, string stringMessage_in)
-            : base(longInstanceId_in, DateTimeGenerated_in, stringMachineName_in, stringMessage_in, secRMMEventAllowBitLockerOnlyAuthorizationFailedOnline.m_stringEventName)
+            : base(longInstanceId_in, DateTimeGenerated_in, stringMachineName_in, stringMessage_in, m_stringEventName)
         {
         }
         public override void AddUnCommonData()
@@ -33,8 +33,7 @@ namespace secRMMParsing
         public override bool SupportsColumn(int intColumnNumber_in)
         {
             bool bRetValue = true;
-            bool bCommon = false;
-            bCommon = this.SupportsColumnCommon(intColumnNumber_in);
+            bool bCommon = this.SupportsColumnCommon(intColumnNumber_in);
             if (bCommon == false)
             {
                 FieldOffset CurrentFieldOffset = (FieldOffset)intColumnNumber_in;
