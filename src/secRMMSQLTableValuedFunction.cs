@@ -238,21 +238,21 @@ public class secRMMSQLTableValuedFunction
             
             if (sreb != null)
             {
-                List<string> lstUgly = sreb.ListColumValues;
-                    Event = new SqlChars(lstUgly[intIndex++]);
+                List<string> lstColumnValues = sreb.ListColumValues;
+                    Event = new SqlChars(lstColumnValues[intIndex++]);
                     Time = sre.CreationDateTime;
                     intIndex++;  // Time
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                        Computer = new SqlChars(GetValue(ref intIndex, lstUgly, 448));
+                        Computer = new SqlChars(GetValue(ref intIndex, lstColumnValues, 448));
                     }
                     else
                     {
                         Computer = new SqlChars("");
                     }
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                        string strUserName = GetValue(ref intIndex, lstUgly, 448);
+                        string strUserName = GetValue(ref intIndex, lstColumnValues, 448);
                         if (strUserName.Trim() == ", SID:")
                         {
                             UserName = new SqlChars("");
@@ -266,9 +266,9 @@ public class secRMMSQLTableValuedFunction
                     {
                         UserName = new SqlChars("");
                     }
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                        UserSID = new SqlChars(GetValue(ref intIndex, lstUgly, 448));
+                        UserSID = new SqlChars(GetValue(ref intIndex, lstColumnValues, 448));
                     }
                     else
                     {
@@ -276,41 +276,41 @@ public class secRMMSQLTableValuedFunction
                     }
 
 
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                        Drive = new SqlChars(GetValue(ref intIndex, lstUgly, 448));
+                        Drive = new SqlChars(GetValue(ref intIndex, lstColumnValues, 448));
                     }
                     else
                     {
                         Drive = new SqlChars("");
                     }
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                        Volume = new SqlChars(GetValue(ref intIndex, lstUgly, 448));
+                        Volume = new SqlChars(GetValue(ref intIndex, lstColumnValues, 448));
                     }
                     else
                     {
                         Volume = new SqlChars("");
                     }
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                        DeviceDescription = new SqlChars(GetValue(ref intIndex, lstUgly, 448));
+                        DeviceDescription = new SqlChars(GetValue(ref intIndex, lstColumnValues, 448));
                     }
                     else
                     {
                         DeviceDescription = new SqlChars("");
                     }
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                        SerialNumber = new SqlChars(GetValue(ref intIndex, lstUgly, 448));
+                        SerialNumber = new SqlChars(GetValue(ref intIndex, lstColumnValues, 448));
                     }
                     else
                     {
                         SerialNumber = new SqlChars("");
                     }
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                        string strModel = GetValue(ref intIndex, lstUgly, 448);
+                        string strModel = GetValue(ref intIndex, lstColumnValues, 448);
                         strModel = strModel.TrimEnd();
                         if (strModel.EndsWith(","))
                         {
@@ -322,58 +322,58 @@ public class secRMMSQLTableValuedFunction
                     {
                         Model = new SqlChars("");
                     }
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                        InternalID = new SqlChars(GetValue(ref intIndex, lstUgly, 448));
+                        InternalID = new SqlChars(GetValue(ref intIndex, lstColumnValues, 448));
                     }
                     else
                     {
                         InternalID = new SqlChars("");
                     }
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                    TargetFile = new SqlChars(GetValue(ref intIndex, lstUgly, 448));
+                    TargetFile = new SqlChars(GetValue(ref intIndex, lstColumnValues, 448));
                     }
                     else
                     {
                         TargetFile = new SqlChars("");
                     }
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                    SourceFile = new SqlChars(GetValue(ref intIndex, lstUgly, 448));
+                    SourceFile = new SqlChars(GetValue(ref intIndex, lstColumnValues, 448));
                     }
                     else
                     {
                         SourceFile = new SqlChars("");
                     }
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                    SourceFileSize = new SqlChars(GetValue(ref intIndex, lstUgly, 448));
+                    SourceFileSize = new SqlChars(GetValue(ref intIndex, lstColumnValues, 448));
                     }
                     else
                     {
                         SourceFileSize = new SqlChars("");
                     }
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                    SourceFileLastWrite = new SqlChars(GetValue(ref intIndex, lstUgly, 448));
+                    SourceFileLastWrite = new SqlChars(GetValue(ref intIndex, lstColumnValues, 448));
                     }
                     else
                     {
                         SourceFileLastWrite = new SqlChars("");
                     }
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                    ProgramName = new SqlChars(GetValue(ref intIndex, lstUgly, 448));
+                    ProgramName = new SqlChars(GetValue(ref intIndex, lstColumnValues, 448));
                     }
                     else
                     {
                         ProgramName = new SqlChars("");
                     }
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
                         string strProgramPID;
-                        strProgramPID = GetValue(ref intIndex, lstUgly, 448);
+                        strProgramPID = GetValue(ref intIndex, lstColumnValues, 448);
 
                         if (strProgramPID.Length > 0)
                         {
@@ -391,65 +391,65 @@ public class secRMMSQLTableValuedFunction
                     {
                         ProgramPID = new SqlChars("");
                     }
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                        Message = new SqlChars(GetValue(ref intIndex, lstUgly, 4000));
+                        Message = new SqlChars(GetValue(ref intIndex, lstColumnValues, 4000));
                     }
                     else
                     {
                         Message = new SqlChars("");
                     }
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                        PropertyName = new SqlChars(GetValue(ref intIndex, lstUgly, 448));
+                        PropertyName = new SqlChars(GetValue(ref intIndex, lstColumnValues, 448));
                     }
                     else
                     {
                         PropertyName = new SqlChars("");
                     }
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                        PropertyAction = new SqlChars(GetValue(ref intIndex, lstUgly, 448));
+                        PropertyAction = new SqlChars(GetValue(ref intIndex, lstColumnValues, 448));
                     }
                     else
                     {
                         PropertyAction = new SqlChars("");
                     }
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                        PropertyValue = new SqlChars(GetValue(ref intIndex, lstUgly, 448));
+                        PropertyValue = new SqlChars(GetValue(ref intIndex, lstColumnValues, 448));
                     }
                     else
                     {
                         PropertyValue = new SqlChars("");
                     }
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                        PreviousPropertyValue = new SqlChars(GetValue(ref intIndex, lstUgly, 448));
+                        PreviousPropertyValue = new SqlChars(GetValue(ref intIndex, lstColumnValues, 448));
                     }
                     else
                     {
                         PreviousPropertyValue = new SqlChars("");
                     }
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                        PropertyTarget = new SqlChars(GetValue(ref intIndex, lstUgly, 448));
+                        PropertyTarget = new SqlChars(GetValue(ref intIndex, lstColumnValues, 448));
                     }
                     else
                     {
                         PropertyTarget = new SqlChars("");
                     }
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                        PropertyOperationStatus = new SqlChars(GetValue(ref intIndex, lstUgly, 448));
+                        PropertyOperationStatus = new SqlChars(GetValue(ref intIndex, lstColumnValues, 448));
                     }
                     else
                     {
                         PropertyOperationStatus = new SqlChars("");
                     }                  
-                    if (intIndex < lstUgly.Count)
+                    if (intIndex < lstColumnValues.Count)
                     {
-                        AdditionalProgramInfo = new SqlChars(GetValue(ref intIndex, lstUgly, 4000));
+                        AdditionalProgramInfo = new SqlChars(GetValue(ref intIndex, lstColumnValues, 4000));
                     }
                     else
                     {

@@ -39,14 +39,14 @@ namespace secRMMParsing
             ProcessFilesData("", "");
             ProcessProgramData("");
             ProcessMessageData("");
-            ProcessPropertyData2();
+            ProcessPropertyData();
             if (m_ArrayOfMessageLines.Length >= m_intLineForAdditionalEventInfo + 1)
             {
                 ProcessAdditionalInfoData(m_ArrayOfMessageLines[m_intLineForAdditionalEventInfo].Replace(m_stringAdditionalEventInfoTag, ""));
             }
         }
 
-        private void ProcessPropertyData2()
+        private void ProcessPropertyData()
         {
             string stringPropertyName = "";
             string stringPropertyAction = "";
